@@ -166,7 +166,7 @@ public class GameState : MonoBehaviour
 
     #endregion
 
-    public void IncZombieHitCount(int a_val)
+    public void IncZombieHitCount(int a_val = 1)
     {
         m_zombieHitCount += a_val;
 

@@ -34,7 +34,7 @@ public class HelpLabel : MonoBehaviour
 
     public bool IsHidden()
     {
-        return m_isShow;
+        return !m_isShow;
     }
 
     private IEnumerator ProcessShow()

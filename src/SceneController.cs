@@ -49,7 +49,7 @@ public class SceneController : MonoBehaviour {
 		}
 	}
 	
-	void LoadNextScene () {
+	public void LoadNextScene () {
 		m_loadDelayTimer = 0.0f;
 		if(!string.IsNullOrEmpty(m_nextScene)){
 			Application.LoadLevel(m_nextScene);

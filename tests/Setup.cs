@@ -1,0 +1,42 @@
+// Shared start for the tests: the engine is static, so tests run one at a time, each from a fresh start.
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public static class Game
+{
+	// Starts the example's game as the console does and runs a_seconds of frames.
+	public static void Start(float a_seconds = 0f, int a_seed = 1)
+	{
+		Engine.Reset();
+		Random.seed = a_seed;
+		Host.Start();
+		Engine.Run(a_seconds);
+	}
+
+	public static void Do(params string[] a_commands)
+	{
+		foreach (string command in a_commands)
+		{
+			Host.Execute(command);
+		}
+	}
+
+	public static T Find<T>(string a_name) where T : Component
+	{
+		foreach (T c in (T[])Object.FindObjectsOfType(typeof(T)))
+		{
+			if (c.name == a_name)
+			{
+				return c;
+			}
+		}
+		return null;
+	}
+
+	public static bool Printed(string a_text)
+	{
+		return Engine.Lines.Exists(l => l.Contains(a_text));
+	}
+}
