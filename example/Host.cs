@@ -82,6 +82,7 @@ public static class Host
 			return;
 		}
 		GameObject go = button.gameObject;
+		Engine.Step(FrameTime);
 		UIEventListener listener = go.GetComponent<UIEventListener>();
 		if (listener != null && listener.onPress != null)
 		{

@@ -15,6 +15,21 @@ public static class Game
 		Engine.Run(a_seconds);
 	}
 
+	// Starts and drives: the Game scene, a few seconds after the Drive button.
+	public static void Drive(int a_seed = 1)
+	{
+		Start(10f, a_seed);
+		Do("tap Drive", "wait 2.5");
+	}
+
+	// Puts a clone of a road object's prefab on the player, as the road would bring it.
+	public static GameObject Hit(GameObject a_prefab)
+	{
+		GameObject obj = (GameObject)Object.Instantiate(a_prefab, Player.Instance.transform.position, Quaternion.identity);
+		Engine.Step(Host.FrameTime);
+		return obj;
+	}
+
 	public static void Do(params string[] a_commands)
 	{
 		foreach (string command in a_commands)
