@@ -367,9 +367,11 @@ public static class Scenes
 			lifeGone[i] = Sprite("LifeGone" + (i + 1), hud).gameObject;
 			lifeGone[i].SetActive(false);
 		}
+		// NGUI's UI camera: orthographic, one unit a pixel, so ObjReposition's screen placement holds at any depth.
+		Camera uiCamera = Add<Camera>(Obj("UI Camera", ui), c => { c.orthographic = true; c.orthographicSize = Screen.height * 0.5f; });
 		GameObject gauge = Obj("FuelGauge", hud, 0f, 0f, 10f);
-		Add<BoxCollider>(gauge, c => c.size = new Vector3(1f, 0.5f, 0.1f));
-		Add<ObjReposition>(gauge, o => { o.m_camera = camera; o.m_xAxis = UIAxisX.LEFT; o.m_yAxis = UIAxisY.TOP; o.m_transition = UITransitions.LEFT; o.m_startAtTransitionScreenPos = false; });
+		Add<BoxCollider>(gauge, c => c.size = new Vector3(160f, 80f, 1f));
+		Add<ObjReposition>(gauge, o => { o.m_camera = uiCamera; o.m_xAxis = UIAxisX.LEFT; o.m_yAxis = UIAxisY.TOP; o.m_transition = UITransitions.LEFT; o.m_startAtTransitionScreenPos = false; });
 		UISprite fuelIcon = Sprite("FuelIcon", gauge);
 		UISprite needle = Sprite("FuelNeedle", gauge);
 
