@@ -102,7 +102,11 @@ public class JobTests
 		Player.Instance.m_fuel = 100f;
 		Engine.Run(30f);
 		Assert.All(first, o => Assert.False(o));
-		Assert.NotEmpty(Object.FindObjectsOfType(typeof(PathObject)));
+		PathObject[] last = (PathObject[])Object.FindObjectsOfType(typeof(PathObject));
+		Assert.NotEmpty(last);
+		GameState.Instance.GameOver();
+		Engine.Run(3f);
+		Assert.All((PathObject[])Object.FindObjectsOfType(typeof(PathObject)), o => Assert.Contains(o, last));
 	}
 
 	[Fact]
@@ -267,6 +271,10 @@ public class JobTests
 		Engine.Step(Host.FrameTime);
 		Assert.Equal(3, Player.Instance.m_lives);
 		Assert.Equal("200", Game.Find<UILabel>("LivesMissionCount").text);
+		GameState.Instance.IncZombieHitCount(100);
+		Engine.Run(0.1f);
+		Assert.Equal(3, Player.Instance.m_lives);
+		Assert.Equal("300", Game.Find<UILabel>("LivesMissionCount").text);
 	}
 
 	[Fact]
@@ -340,6 +348,22 @@ public class JobTests
 		Assert.True(Game.Printed("Flurry: logEvent Game Stats {Zombies Hit Per Game=31"));
 		Engine.Run(2f);
 		Assert.Equal(new Vector3(0f, -150f, 0f), Game.Find<iTweenUITransition>("LicensePlate").transform.localPosition);
+	}
+
+	[Fact]
+	public void OfflineResultsGiveUpOnTheOnlineBestsButSaveTheLocalOnes()
+	{
+		Game.Drive();
+		GameState.Instance.IncZombieHitCount(5);
+		Engine.InternetReachable = false;
+		EndGame();
+		Engine.Run(4f);
+		Assert.Null(Game.Find<UIButton>("Try Again"));
+		Engine.Run(4f);
+		Assert.NotNull(Game.Find<UIButton>("Try Again"));
+		Assert.Null(Game.Find<UIButton>("Submit"));
+		Assert.True(ResultsScreen.Instance.m_killsOnlineLoadingIcon.activeSelf);
+		Assert.Equal(5, ConstantObj.Instance.GetHighScoreZombiesKilled());
 	}
 
 	[Fact]
