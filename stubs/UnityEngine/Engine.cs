@@ -591,7 +591,6 @@ namespace UnityEngine
 		}
 
 		public static void SetString(string a_key, string a_value) { s_values[a_key] = a_value; }
-		public static bool HasKey(string a_key) { return s_values.ContainsKey(a_key); }
 		public static void DeleteAll() { s_values.Clear(); }
 	}
 

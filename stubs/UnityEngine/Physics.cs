@@ -52,7 +52,7 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
+		static readonly Vector3 s_gravity = new Vector3(0f, -9.81f, 0f);
 		static HashSet<(Collider, Collider)> s_touching = new HashSet<(Collider, Collider)>();
 
 		internal static void Reset()
@@ -88,7 +88,7 @@ namespace UnityEngine
 				{
 					if (rb.useGravity)
 					{
-						rb.velocity += gravity * a_deltaTime;
+						rb.velocity += s_gravity * a_deltaTime;
 					}
 					go.transform.position += rb.velocity * a_deltaTime;
 				}

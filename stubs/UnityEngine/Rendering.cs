@@ -8,13 +8,7 @@ namespace UnityEngine
 
 	public sealed class Texture2D : Texture
 	{
-		public int width, height;
-
-		public Texture2D(int a_width, int a_height)
-		{
-			width = a_width;
-			height = a_height;
-		}
+		public Texture2D(int a_width, int a_height) { }
 	}
 
 	public sealed class Material : Object
@@ -26,19 +20,7 @@ namespace UnityEngine
 			name = a_name;
 		}
 
-		public Material(Material a_source)
-		{
-			name = a_source.name;
-			m_textures = new Dictionary<string, Texture>(a_source.m_textures);
-		}
-
 		public void SetTexture(string a_property, Texture a_texture) { m_textures[a_property] = a_texture; }
-
-		public Texture GetTexture(string a_property)
-		{
-			Texture t;
-			return m_textures.TryGetValue(a_property, out t) ? t : null;
-		}
 	}
 
 	public struct BoneWeight
@@ -104,7 +86,5 @@ namespace UnityEngine
 			m_playing = a_animation;
 			return true;
 		}
-
-		public bool IsPlaying(string a_name) { return m_playing == a_name; }
 	}
 }
