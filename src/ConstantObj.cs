@@ -91,13 +91,8 @@ public class ConstantObj : MonoBehaviour
 	// Online high scores
 	public void FetchOnlineRanks(GameState.GameType a_gameType, GameState.ScoreType a_scoreType)
 	{
-		m_onlineScoresFinishedProcessed = false;
-
-		RefreshCheckInternetConnection();
-		if(!m_isConnectedToInternet)
+		if(!StartOnlineRequest("FetchOnlineRanks"))
 		{
-			// No answer will come, so the fetch stays unfinished
-			Debug.Log("FetchOnlineRanks: no internet connection");
 			return;
 		}
 
@@ -136,13 +131,8 @@ public class ConstantObj : MonoBehaviour
 
 	public void SubmitOnlineScore(GameState.GameType a_gameType, GameState.ScoreType a_scoreType, string a_name, int a_score)
 	{
-		m_onlineScoresFinishedProcessed = false;
-
-		RefreshCheckInternetConnection();
-		if(!m_isConnectedToInternet)
+		if(!StartOnlineRequest("SubmitOnlineScore"))
 		{
-			// No answer will come, so the submit stays unfinished
-			Debug.Log("SubmitOnlineScore: no internet connection");
 			return;
 		}
 
@@ -152,6 +142,20 @@ public class ConstantObj : MonoBehaviour
 		SetOnlineHighScore(a_scoreType, bestName, bestScore);
 
 		m_onlineScoresFinishedProcessed = true;
+	}
+
+	// Marks a request as sent; without internet no answer will come, so it stays unfinished
+	private bool StartOnlineRequest(string a_request)
+	{
+		m_onlineScoresFinishedProcessed = false;
+
+		RefreshCheckInternetConnection();
+		if(!m_isConnectedToInternet)
+		{
+			Debug.Log(a_request + ": no internet connection");
+		}
+
+		return m_isConnectedToInternet;
 	}
 
 	private void SetOnlineHighScore(GameState.ScoreType a_scoreType, string a_name, int a_score)

@@ -79,7 +79,7 @@ namespace UnityEngine
 			{
 				if (go.activeInHierarchy)
 				{
-					found.AddRange(go.m_components.FindAll(c => !c.m_destroyed && a_type.IsInstanceOfType(c)));
+					found.AddRange(go.ComponentsOf(a_type));
 				}
 			}
 			Object[] result = (Object[])Array.CreateInstance(a_type, found.Count);
@@ -178,6 +178,11 @@ namespace UnityEngine
 			return m_components.Find(c => !c.m_destroyed && a_type.IsInstanceOfType(c));
 		}
 
+		internal List<Component> ComponentsOf(Type a_type)
+		{
+			return m_components.FindAll(c => !c.m_destroyed && a_type.IsInstanceOfType(c));
+		}
+
 		public Component[] GetComponentsInChildren(Type a_type)
 		{
 			List<Component> found = new List<Component>();
@@ -191,7 +196,7 @@ namespace UnityEngine
 			{
 				return;
 			}
-			a_found.AddRange(a_go.m_components.FindAll(c => !c.m_destroyed && a_type.IsInstanceOfType(c)));
+			a_found.AddRange(a_go.ComponentsOf(a_type));
 			foreach (Transform child in a_go.m_transform.m_children.ToArray())
 			{
 				Collect(child.m_gameObject, a_type, a_found);
