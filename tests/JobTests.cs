@@ -18,14 +18,15 @@ public class JobTests
 	}
 
 	[Fact]
-	public void LaterLaunchesSendSessionStarted()
+	public void LaterLaunchesSendSessionStartedAndShowTheFirstLaunchsBests()
 	{
 		Engine.Reset();
-		PlayerPrefs.SetInt("MixpanelSignup", 0);
-		Host.Start();
-		Engine.Run(3f);
-		Assert.True(Game.Printed("Mixpanel: Session Started"));
-		Assert.False(Game.Printed("Mixpanel: Initial Session"));
+		string[] first = Game.Launch("wait 10", "tap Drive", "wait 4", "hold 480 135 2", "wait 25", "type Ace", "tap Submit", "wait 1", "tap Main Menu", "wait 3", "screen");
+		string[] second = Game.Launch("wait 10", "screen");
+		string[] bests = first.Where(l => l.StartsWith("  Best")).ToArray();
+		Assert.True(first.Contains("Mixpanel: Initial Session") && bests.Length == 2 && bests[1] != "  BestDistance: 0 m");
+		Assert.True(second.Contains("Mixpanel: Session Started") && !second.Contains("Mixpanel: Initial Session"));
+		Assert.Equal(bests, second.Where(l => l.StartsWith("  Best")).ToArray());
 	}
 
 	[Fact]

@@ -1,4 +1,5 @@
 // Shared start for the tests: the engine is static, so tests run one at a time, each from a fresh start.
+using System.Diagnostics;
 using UnityEngine;
 using Xunit;
 
@@ -28,6 +29,23 @@ public static class Game
 		GameObject obj = (GameObject)Object.Instantiate(a_prefab, Player.Instance.transform.position, Quaternion.identity);
 		Engine.Step(Host.FrameTime);
 		return obj;
+	}
+
+	// Launches the example as its own program beside the tests, with a_commands on its standard input,
+	// and gives back what it printed once it has quit.
+	public static string[] Launch(params string[] a_commands)
+	{
+		ProcessStartInfo info = new ProcessStartInfo("dotnet", "Example.dll");
+		info.WorkingDirectory = System.AppContext.BaseDirectory;
+		info.RedirectStandardInput = info.RedirectStandardOutput = true;
+		using (Process process = Process.Start(info))
+		{
+			process.StandardInput.Write(string.Join("\n", a_commands) + "\n");
+			process.StandardInput.Close();
+			string output = process.StandardOutput.ReadToEnd();
+			process.WaitForExit();
+			return output.Split('\n');
+		}
 	}
 
 	public static void Do(params string[] a_commands)

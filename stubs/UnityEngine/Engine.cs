@@ -4,6 +4,8 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
 using System.Reflection;
 
 namespace UnityEngine
@@ -377,7 +379,7 @@ namespace UnityEngine
 		}
 
 		// Destroys every object, as when the application quits, and clears the frame, the clock, the
-		// input, PlayerPrefs and the printed lines.
+		// input, PlayerPrefs with its file and the printed lines.
 		public static void Reset()
 		{
 			foreach (GameObject go in s_objects.ToArray())
@@ -572,9 +574,36 @@ namespace UnityEngine
 		}
 	}
 
+	// Kept between launches, as on the device, in one plain file beside the program: a line a value, its
+	// kind (Int or String), key and value split by tabs. Read at start, written as values are set.
 	public static class PlayerPrefs
 	{
-		static Dictionary<string, object> s_values = new Dictionary<string, object>();
+		static readonly string s_path = Path.Combine(AppContext.BaseDirectory, "PlayerPrefs.txt");
+		static Dictionary<string, object> s_values = Load();
+
+		static Dictionary<string, object> Load()
+		{
+			Dictionary<string, object> values = new Dictionary<string, object>();
+			if (File.Exists(s_path))
+			{
+				foreach (string line in File.ReadAllLines(s_path))
+				{
+					string[] parts = line.Split('\t', 3);
+					values[parts[1]] = parts[0] == "Int" ? int.Parse(parts[2], CultureInfo.InvariantCulture) : (object)parts[2];
+				}
+			}
+			return values;
+		}
+
+		static void Save()
+		{
+			List<string> lines = new List<string>();
+			foreach (KeyValuePair<string, object> pair in s_values)
+			{
+				lines.Add((pair.Value is int ? "Int" : "String") + "\t" + pair.Key + "\t" + Convert.ToString(pair.Value, CultureInfo.InvariantCulture));
+			}
+			File.WriteAllLines(s_path, lines);
+		}
 
 		public static int GetInt(string a_key, int a_default = 0)
 		{
@@ -582,7 +611,7 @@ namespace UnityEngine
 			return s_values.TryGetValue(a_key, out value) && value is int ? (int)value : a_default;
 		}
 
-		public static void SetInt(string a_key, int a_value) { s_values[a_key] = a_value; }
+		public static void SetInt(string a_key, int a_value) { s_values[a_key] = a_value; Save(); }
 
 		public static string GetString(string a_key, string a_default = "")
 		{
@@ -590,8 +619,8 @@ namespace UnityEngine
 			return s_values.TryGetValue(a_key, out value) && value is string ? (string)value : a_default;
 		}
 
-		public static void SetString(string a_key, string a_value) { s_values[a_key] = a_value; }
-		public static void DeleteAll() { s_values.Clear(); }
+		public static void SetString(string a_key, string a_value) { s_values[a_key] = a_value; Save(); }
+		public static void DeleteAll() { s_values.Clear(); Save(); }
 	}
 
 	public static class Debug
