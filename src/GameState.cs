@@ -526,10 +526,31 @@ public class GameState : MonoBehaviour
             }
 
             m_startSpeed = speed;
+            ApplySpeed();
             yield return null;
         }
 
         m_startSpeed = m_turboSpeed;
+    }
+
+    // Pushes the ramped speed to the player and the path system each frame of an outbreak ramp,
+    // until game over halts them.
+    private void ApplySpeed()
+    {
+        if (m_gameOver)
+        {
+            return;
+        }
+
+        if (m_player)
+        {
+            m_player.m_rotSpeed = m_playerRotDir * (m_startSpeed * m_playerRotDampener);
+        }
+
+        if (PathSystem.Instance)
+        {
+            PathSystem.Instance.m_speed = m_startSpeed;
+        }
     }
 
     /// <summary>
@@ -548,6 +569,7 @@ public class GameState : MonoBehaviour
             }
 
             m_startSpeed = speed;
+            ApplySpeed();
             yield return null;
         }
 

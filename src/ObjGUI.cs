@@ -18,10 +18,9 @@ public class ObjGUI : MonoBehaviour
     {
         if (m_punchScaleLoopOnStart)
         {
-            // The completion callback is named "PathingEnded" while the restart handler here is
-            // PunchStopped, so PunchStopped runs only if called by name.
+            // On completion PunchStopped restarts the punch when m_loopPunchForever is set.
             iTween.PunchScale(gameObject, iTween.Hash("name", "punch", "amount", m_hitPunchScale, "time",
-                              m_hitPunchTransitionTime, "looptype", m_loopOption, "oncomplete", "PathingEnded"));
+                              m_hitPunchTransitionTime, "looptype", m_loopOption, "oncomplete", "PunchStopped"));
         }
     }
     
@@ -42,7 +41,7 @@ public class ObjGUI : MonoBehaviour
         if (m_loopPunchForever)
         {
             iTween.PunchScale(gameObject, iTween.Hash("name", "punch", "amount", m_hitPunchScale, "time",
-                              m_hitPunchTransitionTime, "looptype", m_loopOption, "oncomplete", "PathingEnded"));
+                              m_hitPunchTransitionTime, "looptype", m_loopOption, "oncomplete", "PunchStopped"));
         }
     }
 
@@ -59,7 +58,7 @@ public class ObjGUI : MonoBehaviour
     {
         m_loopPunchForever = a_loopPunchForever;
         iTween.PunchScale(gameObject, iTween.Hash("name", "punch", "amount", m_hitPunchScale, "time",
-                          m_hitPunchTransitionTime, "looptype", m_loopOption, "oncomplete", "PathingEnded"));
+                          m_hitPunchTransitionTime, "looptype", m_loopOption, "oncomplete", "PunchStopped"));
     }
     
     public void DisableiTween()

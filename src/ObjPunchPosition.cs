@@ -34,7 +34,7 @@ public class ObjPunchPosition : MonoBehaviour
         {
             // "delay" puts a pause before each punch, and "looptype" decides whether it repeats.
             iTween.PunchPosition(gameObject, iTween.Hash("name", "punch", "amount", m_hitPunchPosition, "time",
-                              m_hitPunchTransitionTime, "delay", m_delayBetweenPunches, "looptype", m_loopOption, "oncomplete", "PathingEnded"));
+                              m_hitPunchTransitionTime, "delay", m_delayBetweenPunches, "looptype", m_loopOption, "oncomplete", "PunchStopped"));
         }
     }
 
@@ -66,7 +66,7 @@ public class ObjPunchPosition : MonoBehaviour
         if (m_loopPunchForever)
         {
             iTween.PunchPosition(gameObject, iTween.Hash("name", "punch", "amount", m_hitPunchPosition, "time",
-                              m_hitPunchTransitionTime, "delay", m_delayBetweenPunches, "looptype", m_loopOption, "oncomplete", "PathingEnded"));
+                              m_hitPunchTransitionTime, "delay", m_delayBetweenPunches, "looptype", m_loopOption, "oncomplete", "PunchStopped"));
         }
     }
 
@@ -83,7 +83,7 @@ public class ObjPunchPosition : MonoBehaviour
     {
         m_loopPunchForever = a_loopPunchForever;
         iTween.PunchPosition(gameObject, iTween.Hash("name", "punch", "amount", m_hitPunchPosition, "time",
-                          m_hitPunchTransitionTime, "delay", m_delayBetweenPunches, "looptype", m_loopOption, "oncomplete", "PathingEnded"));
+                          m_hitPunchTransitionTime, "delay", m_delayBetweenPunches, "looptype", m_loopOption, "oncomplete", "PunchStopped"));
     }
 
     public void DisableiTween()

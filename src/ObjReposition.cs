@@ -135,17 +135,15 @@ public class ObjReposition : MonoBehaviour
             default:
                 break;
         }
-        // With m_startAtTransitionScreenPos the object is first snapped on screen and then tweened
-        // out to the transition position. Otherwise it tweens from wherever it is toward the
-        // on-screen position.
+        // With m_startAtTransitionScreenPos the object is first snapped to the transition position.
+        // Either way it then tweens toward the on-screen position.
         m_gotoToPos = m_onScreenPosition;
+        // TransitionComplete flips this flag, so it must match the direction of the first tween.
+        // After the move in it becomes false and the next target is the transition position.
+        m_offScreen = true;
         if (m_startAtTransitionScreenPos)
         {
-            transform.position = m_gotoToPos;
-            m_gotoToPos = m_transitionScreenPosition;
-            // TransitionComplete flips this flag, so it must match the direction of the first
-            // tween. After a move out it becomes true and the next target is on screen.
-            m_offScreen = false;
+            transform.position = m_transitionScreenPosition;
         }
         PlayTransition();        
     }
@@ -270,9 +268,8 @@ public class ObjReposition : MonoBehaviour
         {
             v3Pos.y = GetPosition(PositionType.CURRENT_Y);
         }
-        // The field is checked here, not the a_useOriginalPosZ parameter, so callers cannot
-        // override it per call.
-        if (m_useOriginalPosZ)
+        // Both the field and the a_useOriginalPosZ parameter must allow it.
+        if (m_useOriginalPosZ && a_useOriginalPosZ)
         {
             v3Pos.z = m_originalPosZ;
         }

@@ -43,7 +43,7 @@ public class ObjShakeRotation : MonoBehaviour
                                     "time", m_time,
                                     "delay", m_delayBetween,                                    
                                     "looptype", m_loopOption,                                    
-                                    "oncomplete", "PathingEnded"
+                                    "oncomplete", "PunchStopped"
                                     )
                                 );
         }   
@@ -68,8 +68,8 @@ public class ObjShakeRotation : MonoBehaviour
 	}
 
     /// <summary>
-    /// This restarts the shake only when m_loopForever is set. The tweens here name PathingEnded as
-    /// their completion callback.
+    /// This restarts the shake only when m_loopForever is set. The tweens here name it as their
+    /// completion callback.
     /// </summary>
     void PunchStopped()
     {
@@ -82,7 +82,7 @@ public class ObjShakeRotation : MonoBehaviour
                             "time", m_time,
                             "delay", m_delayBetween,                            
                             "looptype", m_loopOption,
-                            "oncomplete", "PathingEnded"
+                            "oncomplete", "PunchStopped"
                             )
                         );
         }
@@ -109,7 +109,7 @@ public class ObjShakeRotation : MonoBehaviour
                         "time", m_time,
                         "delay", m_delayBetween,                        
                         "looptype", m_loopOption,
-                        "oncomplete", "PathingEnded"
+                        "oncomplete", "PunchStopped"
                         )
                     );
     }

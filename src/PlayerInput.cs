@@ -151,6 +151,7 @@ public class PlayerInput : MonoBehaviour
             {
                 PauseMenu.Instance.Show();
             }
+            m_fingerDownTimer = 0.0f;
 
             TransformModelRoot(new Vector3(0.0f, 0.0f, 0.0f));
         }

@@ -198,6 +198,7 @@ public class JobTests
 		bool red = cop.m_lights[0].activeSelf;
 		Engine.Run(0.3f);
 		Assert.NotEqual(red, cop.m_lights[0].activeSelf);
+		Assert.Equal(GameState.Instance.GetSpeed(), PathSystem.Instance.m_speed); // the ramp drives the road
 		Assert.True(GameState.Instance.IsTurboActive());
 		Assert.Equal(60, GameState.Instance.m_spawnZombiePercentage);
 		Game.Hit(GameState.Instance.m_missionFuelCar.m_zombies[0]);
@@ -312,6 +313,8 @@ public class JobTests
 		Assert.False(PauseMenu.Instance.IsPaused());
 		Assert.True(GameState.Instance.GetDistance() > distance);
 		Game.Do("hold 480 320 0.5");
+		Assert.False(PauseMenu.Instance.IsPaused()); // each hold counts from its own start
+		Game.Do("hold 480 320 10.5");
 		Assert.True(PauseMenu.Instance.IsPaused());
 		GameState before = GameState.Instance;
 		Game.Do("tap Restart", "wait 1.5");

@@ -82,7 +82,7 @@ public class MoreJobsTests
 		Game.Do("wait 1");
 		Assert.Equal("NoDamageMusic", Playing("BackgroundMusic"));
 		Assert.Equal("CopCarEngine", Playing("CarEngineSound"));
-		Game.Do("wait 20");
+		while (Player.Instance.m_currentSpecial != Player.Special.NONE) Game.Do("wait 0.5"); // a special met on the road starts it again
 		Assert.Equal("InGameMusic", Playing("BackgroundMusic"));
 		Assert.Equal("CarEngine", Playing("CarEngineSound"));
 		EndGame();
@@ -128,6 +128,14 @@ public class MoreJobsTests
 		Vector3 onScreen = gauge.m_camera.WorldToScreenPoint(gauge.transform.position);
 		Assert.InRange(onScreen.x, 79f, 81f); // half its width from the left edge
 		Assert.InRange(onScreen.y, 599f, 601f); // half its height from the top
+		ObjReposition slideIn = ((GameObject)Object.Instantiate(gauge.gameObject)).GetComponent<ObjReposition>();
+		slideIn.m_startAtTransitionScreenPos = true;
+		Engine.Step(Host.FrameTime);
+		Assert.True(slideIn.m_camera.WorldToScreenPoint(slideIn.transform.position).x < 0f); // starts at the transition position
+		gauge.PlayTransition();
+		Game.Do("wait 1.5");
+		Assert.True(gauge.m_camera.WorldToScreenPoint(gauge.transform.position).x < 0f); // the next transition goes off screen
+		Assert.InRange(slideIn.m_camera.WorldToScreenPoint(slideIn.transform.position).x, 79f, 81f);
 		Game.Do("wait 6");
 		Transform pickup = Game.Find<ObjRotator>("Fuel(Clone)").transform;
 		Quaternion turned = pickup.localRotation;
