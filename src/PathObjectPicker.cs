@@ -11,7 +11,7 @@ public class PathObjectPicker : MonoBehaviour
 		{
 			int chance			= Random.Range(0, m_objectsToPickFrom.Length);
 			
-			return m_objectsToPickFrom[chance] as GameObject;
+			return m_objectsToPickFrom[chance];
 		}
 		
 		return null;

@@ -58,7 +58,7 @@ public class PathRow : MonoBehaviour
 		for(int i = 0; i < amt; i++)
 		{
 			Transform child 				= transform.GetChild(i);
-			m_pathPoints[i]	 				= child as Transform;
+			m_pathPoints[i]	 				= child;
 			if(child.renderer && child.renderer.enabled)
 			{			
 				child.renderer.enabled 		= false;

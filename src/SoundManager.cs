@@ -432,7 +432,7 @@ public class SoundManager : MonoBehaviour {
 	/// </summary>
 	public AudioClip GetLRU(List<AudioClip> clips)
 	{
-		AudioClip clip = clips[Random.Range(0, Mathf.Max(1, (int)((float)clips.Count * 0.5f)))];
+		AudioClip clip = clips[Random.Range(0, Mathf.Max(1, (int)(clips.Count * 0.5f)))];
 		clips.Remove(clip);
 		clips.Add(clip);
 		return clip;
