@@ -79,8 +79,7 @@ public class ObjReposition : MonoBehaviour
         {
             Debug.LogError("You must have a renderer or collider attached to this object using the \"ObjReposition\" script otherwise it will not work");
         }
-        Vector3 v2 = new Vector3(0.0f, 0.0f, 0.0f);
-        v2 = m_camera.WorldToScreenPoint(v2);
+        Vector3 v2 = m_camera.WorldToScreenPoint(Vector3.zero);
         m_halfSizeInScreenSpace = v1 - v2;
         // Z is captured before GetPosition, because GetPosition writes m_originalPosZ back into
         // the result.
@@ -372,8 +371,7 @@ public class ObjReposition : MonoBehaviour
         {
             Debug.LogError("You must have a renderer or collider attached to this object using the \"ObjReposition\" script otherwise it will not work");
         }
-        Vector3 v2 = new Vector3(0.0f, 0.0f, 0.0f);
-        v2 = m_camera.WorldToScreenPoint(v2);
+        Vector3 v2 = m_camera.WorldToScreenPoint(Vector3.zero);
         m_halfSizeInScreenSpace = v1 - v2;
         m_originalPosZ = transform.position.z;
         transform.position = GetPosition(m_xAxis, m_yAxis, m_onScreenPosOffset, m_startOffScreenX, m_startOffScreenY);

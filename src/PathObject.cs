@@ -222,7 +222,7 @@ public class PathObject : MonoBehaviour
 			
 			if(FXController.Instance)
 			{
-				FXController.Instance.PlayEffect(FXController.Effects.CAR_EXPLOSION, new Vector3(transform.position.x, transform.position.y, transform.position.z), transform.rotation);
+				FXController.Instance.PlayEffect(FXController.Effects.CAR_EXPLOSION, transform.position, transform.rotation);
 			}
 			
 			if(SoundManager.Instance)
@@ -246,7 +246,7 @@ public class PathObject : MonoBehaviour
 			
 			if(FXController.Instance)
 			{
-				FXController.Instance.PlayEffect(FXController.Effects.BLOOD_EXPLOSION, new Vector3(transform.position.x, transform.position.y, transform.position.z), transform.rotation);
+				FXController.Instance.PlayEffect(FXController.Effects.BLOOD_EXPLOSION, transform.position, transform.rotation);
 			}
 		}
 		

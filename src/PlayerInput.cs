@@ -265,7 +265,7 @@ public class PlayerInput : MonoBehaviour
                 return;
 
             float a_tilt = m_tiltThreshold * (GameState.Instance.GetSpeed() / GameState.Instance.GetSpeedMax());
-            Quaternion a_rot = new Quaternion(m_modelRoot.gameObject.transform.rotation.x, m_modelRoot.gameObject.transform.rotation.y, m_modelRoot.gameObject.transform.rotation.z, m_modelRoot.gameObject.transform.rotation.w);
+            Quaternion a_rot = m_modelRoot.transform.rotation;
 
             float a_zLimitTilt = a_tilt * 0.65f;
 
@@ -299,7 +299,7 @@ public class PlayerInput : MonoBehaviour
             }
 
 
-            m_modelRoot.gameObject.transform.rotation = a_rot;
+            m_modelRoot.transform.rotation = a_rot;
         }
     }
 
