@@ -13,7 +13,7 @@ public class AchievementController : MonoBehaviour
 	public string[] m_challengeMessagesAchievements;
 
 
-	private bool m_authentificatoinComplete = false;
+	private bool m_authenticationComplete = false;
 
 
 	public static AchievementController Instance { get; set; }
@@ -103,8 +103,8 @@ public class AchievementController : MonoBehaviour
 	{
 		// Cleared first so the wait below does not end on a value left over from an earlier
 		// request.
-		m_authentificatoinComplete = false;
-		while(m_authentificatoinComplete == false)
+		m_authenticationComplete = false;
+		while(m_authenticationComplete == false)
 		{
 			yield return null;
 		}
@@ -122,8 +122,8 @@ public class AchievementController : MonoBehaviour
 
 	IEnumerator ProcessShowAllAchievements()
 	{
-		m_authentificatoinComplete = false;
-		while(m_authentificatoinComplete == false)
+		m_authenticationComplete = false;
+		while(m_authenticationComplete == false)
 		{
 			yield return null;
 		}

@@ -51,17 +51,17 @@ public class HelpLabel : MonoBehaviour
         {
             if (m_background)
             {
-                Color bgWhite = m_background.color;
+                Color bgColor = m_background.color;
                 // Alpha rises by deltaTime, so a full fade takes about one second.
-                bgWhite.a += Time.deltaTime;
+                bgColor.a += Time.deltaTime;
                 
                 // Check if we're within our range
-                if (bgWhite.a > colorCap)
+                if (bgColor.a > colorCap)
                 {
-                    bgWhite.a = colorCap;
+                    bgColor.a = colorCap;
                 }
 
-                ChangeAlpha(bgWhite.a);
+                ChangeAlpha(bgColor.a);
             }
 
             yield return null;
@@ -91,15 +91,15 @@ public class HelpLabel : MonoBehaviour
         {
             if (m_background)
             {
-                Color bgWhite = m_background.color;
-                bgWhite.a -= Time.deltaTime;
+                Color bgColor = m_background.color;
+                bgColor.a -= Time.deltaTime;
 
-                if (bgWhite.a < colorCap)
+                if (bgColor.a < colorCap)
                 {
-                    bgWhite.a = colorCap;
+                    bgColor.a = colorCap;
                 }
 
-                ChangeAlpha(bgWhite.a);
+                ChangeAlpha(bgColor.a);
             }
 
             yield return null;

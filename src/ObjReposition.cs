@@ -41,7 +41,7 @@ public class ObjReposition : MonoBehaviour
     public Vector2 m_transitionPosOffset = new Vector2(0.0f, 0.0f);
     public float m_transitionTime = 1.0f;
     public string m_easeType = "linear";
-    Vector3 m_gotoToPos = new Vector3(0.0f, 0.0f, 0.0f);
+    Vector3 m_gotoPos = new Vector3(0.0f, 0.0f, 0.0f);
     bool m_offScreen;
     public bool m_repositionOnUpdateOnce;
 	public bool m_bypassAwake;
@@ -136,7 +136,7 @@ public class ObjReposition : MonoBehaviour
         }
         // With m_startAtTransitionScreenPos the object is first snapped to the transition position.
         // Either way it then tweens toward the on-screen position.
-        m_gotoToPos = m_onScreenPosition;
+        m_gotoPos = m_onScreenPosition;
         // TransitionComplete flips this flag, so it must match the direction of the first tween.
         // After the move in it becomes false and the next target is the transition position.
         m_offScreen = true;
@@ -286,7 +286,7 @@ public class ObjReposition : MonoBehaviour
         // TransitionComplete to toggle m_offScreen afterwards.
         iTween.MoveTo(gameObject, iTween.Hash(
                                             "name", gameObject + "MoveTo",
-                                            "position", m_gotoToPos,
+                                            "position", m_gotoPos,
                                             "time", m_transitionTime,
                                             "looptype", "none",
                                             "easetype", m_easeType,
@@ -309,16 +309,16 @@ public class ObjReposition : MonoBehaviour
 
         if (a_onScreen)
         {
-            m_gotoToPos = m_onScreenPosition;
+            m_gotoPos = m_onScreenPosition;
         }
         else
         {
-            m_gotoToPos = m_transitionScreenPosition;
+            m_gotoPos = m_transitionScreenPosition;
         }
 
         iTween.MoveTo(gameObject, iTween.Hash(
                                             "name", gameObject + "MoveTo",
-                                            "position", m_gotoToPos,
+                                            "position", m_gotoPos,
                                             "time", m_transitionTime,
                                             "looptype", "none",
                                             "easetype", m_easeType,
@@ -329,7 +329,7 @@ public class ObjReposition : MonoBehaviour
     }
 
     /// <summary>
-    /// Flips the state after each tween and points m_gotoToPos at the opposite end, ready for the
+    /// Flips the state after each tween and points m_gotoPos at the opposite end, ready for the
     /// next parameterless PlayTransition.
     /// </summary>
     void TransitionComplete()
@@ -337,11 +337,11 @@ public class ObjReposition : MonoBehaviour
         m_offScreen = !m_offScreen;
         if (m_offScreen)
         {
-            m_gotoToPos = m_onScreenPosition;
+            m_gotoPos = m_onScreenPosition;
         }
         else
         {
-            m_gotoToPos = m_transitionScreenPosition;
+            m_gotoPos = m_transitionScreenPosition;
         }
     }
 

@@ -37,7 +37,7 @@ public class ObjectSpawnController : MonoBehaviour
         m_spawnSpecialIndexPos = a_indexPos;
     }
 
-    public void Spawn(PathRow a_currentPA)
+    public void Spawn(PathRow a_pathRow)
     {
         if (GameState.Instance && GameState.Instance.IsGameOver())
         {
@@ -46,7 +46,7 @@ public class ObjectSpawnController : MonoBehaviour
 
         // Stored for SpawnObject, which RowObjects.Spawn presumably calls back into during
         // ProcessCurrentRowObjects.
-        m_currentPathRow = a_currentPA;
+        m_currentPathRow = a_pathRow;
 
         m_currentPathRow.Use();
 

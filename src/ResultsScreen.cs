@@ -359,15 +359,15 @@ public class ResultsScreen : MonoBehaviour {
 			}
 		}
 		else if(a_obj == m_tryAgainBtn.gameObject) {
-			bool loadScene = false;
+			bool rateAppShown = false;
 			// When the rate prompt is shown, the scene reload is skipped and the prompt takes
 			// over.
 			if(RateApp.Instance && !RateApp.Instance.IsRateApp()){
 				RateApp.Instance.Show();
-				loadScene = true;
+				rateAppShown = true;
 			}
 			
-			if(!loadScene && ConstantObj.Instance) {
+			if(!rateAppShown && ConstantObj.Instance) {
 				ConstantObj.Instance.LoadScene(Application.loadedLevelName);
 			}
 			

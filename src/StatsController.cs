@@ -136,10 +136,10 @@ public class StatsController : MonoBehaviour {
 			return;
 		}
 
-		Dictionary<string, string> articleParams = new Dictionary<string, string>();
+		Dictionary<string, string> eventParams = new Dictionary<string, string>();
 		// Dictionary.Add throws if a_key is null.
-		articleParams.Add(a_key, a_value);
-		LogFlurryEvent(a_eventName, articleParams, a_timed);
+		eventParams.Add(a_key, a_value);
+		LogFlurryEvent(a_eventName, eventParams, a_timed);
 	}
 	
 	public void LogFlurryEvent(string a_eventName, Dictionary<string, string> a_parameters = null, bool a_timed = false)
