@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 1 to 13 of the game, played through the example's scenes.
+// The game from start-up to the results screen, played through the example's scenes.
 public class JobTests
 {
 	[Fact]

@@ -32,7 +32,7 @@ public class MoreJobsTests
 	}
 
 	[Fact]
-	public void Job14_ResultsButtonsOtherGamesPanelAndMainMenu()
+	public void ResultsButtonsOtherGamesPanelAndMainMenu()
 	{
 		Drive();
 		EndGame();
@@ -46,7 +46,7 @@ public class MoreJobsTests
 	}
 
 	[Fact]
-	public void Job15_RateOpensTheAddressRemembersItAndReloadsASecondLater()
+	public void RateOpensTheAddressRemembersItAndReloadsASecondLater()
 	{
 		Drive();
 		EndGame();
@@ -61,7 +61,7 @@ public class MoreJobsTests
 	}
 
 	[Fact]
-	public void Job16_RemoveAdsUnpaidChangesNothing()
+	public void RemoveAdsUnpaidChangesNothing()
 	{
 		Game.Start(10);
 		Game.Do("tap Remove Ads");
@@ -70,7 +70,7 @@ public class MoreJobsTests
 	}
 
 	[Fact]
-	public void Job17_MusicOfEachSceneAndOutbreakAndEngineOfEachCar()
+	public void MusicOfEachSceneAndOutbreakAndEngineOfEachCar()
 	{
 		Game.Start(10);
 		Assert.Equal("MainMenuMusic", Playing("BackgroundMusic"));
@@ -90,7 +90,7 @@ public class MoreJobsTests
 	}
 
 	[Fact]
-	public void Job18_StatsOfSessionNavigationAndGame()
+	public void StatsOfSessionNavigationAndGame()
 	{
 		Drive();
 		EndGame();
@@ -102,7 +102,7 @@ public class MoreJobsTests
 	}
 
 	[Fact]
-	public void Job19_HiddenKillTotalKeptOverGamesWithoutAService()
+	public void HiddenKillTotalKeptOverGamesWithoutAService()
 	{
 		Drive(2);
 		Assert.Equal(1, PlayerPrefs.GetInt("GameCenterOnLoadComplete"));
@@ -119,7 +119,7 @@ public class MoreJobsTests
 	static Vector3 Slid(string a_name) { return Game.Find<iTweenUITransition>(a_name).transform.localPosition; }
 
 	[Fact]
-	public void Job20_UiHelpersPlaceTweenTurnAndDropTheCollider()
+	public void UiHelpersPlaceTweenTurnAndDropTheCollider()
 	{
 		Game.Start(10);
 		Assert.True(Slid("Buttons") == new Vector3(0f, -60f, 0f));
@@ -148,7 +148,7 @@ public class MoreJobsTests
 	}
 
 	[Fact]
-	public void Job21_MeshMergerMergesTheSceneryIntoOneSkinnedMesh()
+	public void MeshMergerMergesTheSceneryIntoOneSkinnedMesh()
 	{
 		Drive();
 		MeshMerger scenery = Game.Find<MeshMerger>("Scenery");
@@ -174,7 +174,7 @@ public class MoreJobsTests
 	}
 
 	[Fact]
-	public void Job22_RowStructureNeverPicksOneOfTheLastTwoLayouts()
+	public void RowStructureNeverPicksOneOfTheLastTwoLayouts()
 	{
 		Drive(5, -1); // no chance zombies in empty lanes
 		List<int> picks = Spawns(new RowStructure { m_rowObjects = ObjectSpawnController.Instance.m_rowObjects }, 30);
@@ -188,7 +188,7 @@ public class MoreJobsTests
 	}
 
 	[Fact]
-	public void Job23_SoundContainerPlaysAListedClipAtAPitchInRangeOrStops()
+	public void SoundContainerPlaysAListedClipAtAPitchInRangeOrStops()
 	{
 		Drive();
 		SoundContainer sound = Explosion();
@@ -200,7 +200,7 @@ public class MoreJobsTests
 	}
 
 	[Fact]
-	public void Job24_AZombieHitSpawnsBloodEffectsAndZombiesComeFromThePicker()
+	public void AZombieHitSpawnsBloodEffectsAndZombiesComeFromThePicker()
 	{
 		Drive(1, 100);
 		Game.Do("wait 8");
@@ -211,7 +211,7 @@ public class MoreJobsTests
 		Assert.All(GameObject.FindGameObjectsWithTag("Zombie"), z => Assert.Contains(zombies, p => p.name + "(Clone)" == z.name));
 	}
 
-	// Error paths and branches the jobs rest on.
+	// Error paths and branches that the game rests on.
 
 	[Fact]
 	public void RatePromptEveryFifthTryAgainUntilRated()
