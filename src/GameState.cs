@@ -250,17 +250,8 @@ public class GameState : MonoBehaviour
             return;
         }
 
-        // Set player speed
-        if (m_player)
-        {
-            m_player.m_rotSpeed = m_playerRotDir * (m_startSpeed * m_playerRotDampener);
-        }
-
-        // Set pathsystem speed
-        if (PathSystem.Instance)
-        {
-            PathSystem.Instance.m_speed = m_startSpeed;
-        }
+        // Set player and pathsystem speed
+        ApplySpeed();
 
         if (SoundManager.Instance)
         {
@@ -533,8 +524,8 @@ public class GameState : MonoBehaviour
         m_startSpeed = m_turboSpeed;
     }
 
-    // Pushes the ramped speed to the player and the path system each frame of an outbreak ramp,
-    // until game over halts them.
+    // Pushes the speed to the player and the path system: at the start and on each frame of an
+    // outbreak ramp, until game over halts them.
     private void ApplySpeed()
     {
         if (m_gameOver)
